@@ -41,7 +41,7 @@ namespace KPnRescuBD
         private void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
-            // A result of 1 means the login failed; the service's error text becomes the COM error
+            // A result of 1 means the login failed; its error text becomes the COM error
             // so the retry that follows is never attempted.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) // 1 si hay Error
                 throw new COMException(g_Txterror);
@@ -331,18 +331,17 @@ namespace KPnRescuBD
             }
             catch (CommunicationException ex)
             {
-                // A dropped connection or timeout is reported as 0 with the exception text in
-                // p_txtError, rather than thrown. InicializaServer therefore does not treat it as
-                // a failed login.
+                // A dropped connection or timeout is reported as 1 with the exception text in
+                // p_txtError, rather than thrown, so InicializaServer treats it as a failed login.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

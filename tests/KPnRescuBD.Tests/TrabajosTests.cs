@@ -26,6 +26,10 @@ namespace KPnRescuBD.Tests
 
             Assert.Equal(1, server.ProgramLogin(new object[] { "" }, out salida, out error));
             Assert.Equal("Login refused: no user given", error);
+
+            host.Close();
+            Assert.Equal(1, server.ProgramLogin(new object[] { "ana" }, out salida, out error));
+            Assert.NotEmpty(error);
         }
 
         [Fact]
