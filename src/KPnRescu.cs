@@ -576,14 +576,18 @@ namespace KPnRescuBD
 
         /// <summary>
         /// Every later call goes through the channel created here, so this must be called before
-        /// any other member. The arguments are kept for reconnection.
+        /// any other member. The arguments are kept for reconnection, and the channel made before is
+        /// aborted once the new one is there.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            var anterior = (IClientChannel)com;
             var factory = new ServiceWrapper<IKPnRescuWCF>(valueA, valueB);
             com = factory.Channel;
+            if (anterior != null)
+                anterior.Abort();
         }
 
         #endregion
