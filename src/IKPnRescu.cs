@@ -13,7 +13,7 @@ namespace KPnRescuBD
         /// <summary>
         /// Must be called first, because it creates the channel that the other members use.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError);
         int Generic(Object pDataIN, out Object pDataOUT);
         DateTime BuscarFechaServidor();

@@ -25,8 +25,8 @@ namespace KPnRescuBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
 
         public KPnRescu()
@@ -40,7 +40,7 @@ namespace KPnRescuBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // A result of 1 means the login failed; its error text becomes the COM error
             // so the retry that follows is never attempted.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) // 1 si hay Error
@@ -579,12 +579,12 @@ namespace KPnRescuBD
         /// any other member. The arguments are kept for reconnection, and the channel made before is
         /// aborted once the new one is there.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             var anterior = (IClientChannel)com;
-            var factory = new ServiceWrapper<IKPnRescuWCF>(valueA, valueB);
+            var factory = new ServiceWrapper<IKPnRescuWCF>(host, port);
             com = factory.Channel;
             if (anterior != null)
                 anterior.Abort();

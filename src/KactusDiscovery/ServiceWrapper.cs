@@ -5,16 +5,16 @@ namespace KactusDiscovery
 {
     /// <summary>
     /// Opens a session channel to the application server that publishes contract T at
-    /// net.tcp://{valueA}:{valueB}/{name of T}.
+    /// net.tcp://{host}:{port}/{name of T}.
     /// </summary>
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// valueA is the server's host name and valueB its TCP port. The channel connects at once.
+        /// host is the server's host name and port its TCP port. The channel connects at once.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            var address = new EndpointAddress(String.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name));
+            var address = new EndpointAddress(String.Format("net.tcp://{0}:{1}/{2}", host, port, typeof(T).Name));
             var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address);
             KnownTypesSerializerBehavior.Apply(factory.Endpoint.Contract);
             Channel = factory.CreateChannel();
