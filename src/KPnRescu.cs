@@ -471,15 +471,10 @@ namespace KPnRescuBD
         }
 
         public int GenerarRMT(object pDataIN)
-        {  
-
+        {
             try
             {
-
-                object[] pBase = (object[])pDataIN;
-                int query = com.GenerarRMT(pBase);
-
-                return query;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -503,8 +498,7 @@ namespace KPnRescuBD
         {
             try
             {
-                object[] pBase = (object[])pDataIN;
-                com.AsignaEmpresa(pBase);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -584,8 +578,7 @@ namespace KPnRescuBD
             g_host = host;
             g_port = port;
             var anterior = (IClientChannel)com;
-            var factory = new ServiceWrapper<IKPnRescuWCF>(host, port);
-            com = factory.Channel;
+            com = new ServiceWrapper<IKPnRescuWCF>(host, port).Channel;
             if (anterior != null)
                 anterior.Abort();
         }
